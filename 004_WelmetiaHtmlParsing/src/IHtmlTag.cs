@@ -1,0 +1,10 @@
+namespace Welmetia.HtmlParsing
+{
+	/// <summary>
+	/// Token for a start or end tag, carrying its name.
+	/// </summary>
+	public interface IHtmlTag : IHtmlToken
+	{
+		string Name { get; }
+	}
+}
