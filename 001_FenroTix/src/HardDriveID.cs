@@ -23,6 +23,7 @@ class HardDriveID
 	internal static int		GetHardDriveID()
 	{
 		string path = Environment.SystemDirectory;
+		if (path.Length == 0) path = Path.DirectorySeparatorChar.ToString();
 		string pathRoot = Path.GetPathRoot(path);
 		UInt32 volSer, maxComLen, fileSysFlags;
 

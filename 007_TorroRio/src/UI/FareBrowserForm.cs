@@ -3,9 +3,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Threading;
 using Welmetia.WebBrowser;
-using Welmetia.Html;
 using System.Collections;
-using Welmetia.Utility;
 
 using TorroRio.Data;
 
