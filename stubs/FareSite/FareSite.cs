@@ -31,11 +31,6 @@ namespace FareSite
             thread.Start();
         }
 
-        public void Stop()
-        {
-            listener.Close();
-        }
-
         public static void Main(string[] args)
         {
             FareSiteServer server = new FareSiteServer(args.Length > 0 ? int.Parse(args[0]) : 8480);

@@ -3,7 +3,7 @@
  * DllImport. The real engine and its licence server can't be had here, so this library only lets
  * the program run: the engine is "installed", a purchase answers unpaid, the licence server
  * refuses every serial number, an update check says on stderr what it was asked, and the
- * "Buy Now" art is a blank placeholder image. Built by 001_FenroTix/FenroTix.csproj as libeLink.so,
+ * "Buy Now" art is a blank placeholder image. Built by stubs/NativeStandIns.targets (for 001_FenroTix) as libeLink.so,
  * which Mono loads for DllImport("eLink.dll").
  */
 #include <stdio.h>

@@ -1,3 +1,4 @@
+using System;
 using System.Diagnostics;
 using System.IO;
 
@@ -13,15 +14,23 @@ public class BrowserLauncher
 	}
 
 	/// <summary>
-	/// Hands the address or file to the shell, which opens it with the default browser (xdg-open
-	/// under Mono). A file path written with backslashes is turned into this system's separators.
+	/// Hands the address or file to the shell, which opens it with the default browser. A file
+	/// path is handed on as a file address, so backslashes written for Windows still find it;
+	/// outside Windows the desktop's xdg-open is the shell.
 	/// </summary>
 	public static void LaunchDefaultBrowser(string url)
 	{
 		if (url.IndexOf("://") == -1)
 		{
-			url = url.Replace('\\', Path.DirectorySeparatorChar);
+			url = new Uri(Path.GetFullPath(url.Replace('\\', Path.DirectorySeparatorChar))).AbsoluteUri;
 		}
-		Process.Start(new ProcessStartInfo(url) { UseShellExecute = true });
+		if (Path.DirectorySeparatorChar == '\\')
+		{
+			Process.Start(url);
+		}
+		else
+		{
+			Process.Start("xdg-open", "\"" + url + "\"");
+		}
 	}
 }
