@@ -120,7 +120,7 @@ public class TorroRioTests : IDisposable, IClassFixture<FareSiteProcess>
 		AirportTimeInfo info = control.GetAirportTimeInfo();
 		Assert.Equal(new[] { "SEA", "PDX" }, info.Airports);
 		Assert.Equal(new[] { Day, Day.AddDays(1) }, info.Times.Select(t => t.Date));
-		Assert.Equal(new[] { ApproximateTime.Evening, ApproximateTime.Morning }, info.Times.Select(t => t.ApproximateTime));
+		Assert.Equal(new[] { ApproximateTime.Evening, ApproximateTime.Morning }, info.Times.Select(t => t.ApproximateTime).ToArray());
 	}
 
 	[Fact]
