@@ -170,7 +170,7 @@ public class TorroRioTests : IDisposable, IClassFixture<FareSiteProcess>
 	[Fact]
 	public void OneWindowPerTripShowsEachTripsResultsAndAsksAboveSix()
 	{
-		Ui.Field<SearchResultsFormatControl>(form, "searchResultsFormatControl1").UseGrid = false;
+		Ui.Field<RadioButton>(Ui.Field<SearchResultsFormatControl>(form, "searchResultsFormatControl1"), "radioButtonWindows").Checked = true;
 		EnterTrip(new[] { "SEA", "PDX" }, new[] { On(0) }, new[] { "JFK" }, new[] { On(4, ApproximateTime.Evening) });
 		Assert.Empty(Click("buttonSearchForAirFares"));
 		Ui.PumpUntil(() => Ui.OpenForms().OfType<FareBrowserForm>().Count() == 2

@@ -17,7 +17,7 @@ namespace mshtml
 {
     public interface IHTMLElement
     {
-        string innerHTML { get; set; }
+        string innerHTML { get; }
         string outerHTML { get; }
     }
 
@@ -52,7 +52,6 @@ namespace mshtml
         public string innerHTML
         {
             get { return element.InnerHtml; }
-            set { element.InnerHtml = value; }
         }
 
         public string outerHTML

@@ -21,11 +21,6 @@ namespace TorroRio.UI
 		public bool UseGrid
 		{
 			get {return this.radioButtonGrid.Checked;}
-			set
-			{
-				this.radioButtonGrid.Checked = value;
-				this.radioButtonWindows.Checked = !value;
-			}
 		}
 
 		private void InitializeComponent()
