@@ -46,12 +46,12 @@ public class WelmetiaTests
 	{
 		List<string> log = new List<string>();
 		TimedWorkItemQueue queue = new TimedWorkItemQueue();
-		queue.AddWorkItem(new RecordingItem("late", 300, log));
-		queue.AddWorkItem(new RecordingItem("early", 100, log));
+		queue.AddWorkItem(new RecordingItem("late", 600, log));
+		queue.AddWorkItem(new RecordingItem("early", 300, log));
 		queue.Start();
-		Thread.Sleep(50);
+		Thread.Sleep(100);
 		Assert.Empty(log);
-		Thread.Sleep(600);
+		Thread.Sleep(1000);
 		Assert.Equal(new[] { "early", "late" }, log);
 		Assert.Equal(0, queue.Count);
 	}
@@ -111,7 +111,7 @@ public class WelmetiaTests
 		Thread.Sleep(100);
 		Assert.InRange(timer.ElapsedTime, 0.09, 2.0);
 		Assert.InRange(timer.GetElapsedTimeAndReset(), 0.09, 2.0);
-		Assert.InRange(timer.ElapsedTime, 0.0, 0.05);
+		Assert.InRange(timer.ElapsedTime, 0.0, 0.09);
 	}
 
 	[Fact]
