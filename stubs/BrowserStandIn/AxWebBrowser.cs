@@ -101,15 +101,7 @@ namespace AxSHDocVw
         /// </summary>
         internal void Post(MethodInvoker action)
         {
-            if (IsHandleCreated)
-            {
-                BeginInvoke(action);
-                return;
-            }
-            Timer timer = new Timer();
-            timer.Interval = 1;
-            timer.Tick += delegate { timer.Dispose(); action(); };
-            timer.Start();
+            BeginInvoke(action);
         }
 
         private static string Fetch(string url)
