@@ -14,7 +14,7 @@ public class WelmetiaTests
 		public readonly string Name;
 		readonly List<string> log;
 
-		public RecordingItem(string name, int delayMilliseconds, List<string> log) : base(TimeSpan.FromMilliseconds(delayMilliseconds))
+		public RecordingItem(string name, double delayMilliseconds, List<string> log) : base(TimeSpan.FromMilliseconds(delayMilliseconds))
 		{
 			Name = name;
 			this.log = log;
@@ -48,12 +48,13 @@ public class WelmetiaTests
 		TimedWorkItemQueue queue = new TimedWorkItemQueue();
 		queue.AddWorkItem(new RecordingItem("late", 600, log));
 		queue.AddWorkItem(new RecordingItem("early", 300, log));
+		queue.AddWorkItem(new RecordingItem("in 30 days", TimeSpan.FromDays(30).TotalMilliseconds, log));
 		queue.Start();
 		Thread.Sleep(100);
 		Assert.Empty(log);
 		Thread.Sleep(1000);
 		Assert.Equal(new[] { "early", "late" }, log);
-		Assert.Equal(0, queue.Count);
+		Assert.Equal(1, queue.Count);
 	}
 
 	[Fact]

@@ -114,8 +114,9 @@ public class TimedWorkItemQueue
 				// Then subtract the current time from it to see how long to wait
 				difference = nextWorkItemPerformAtUtc - DateTime.UtcNow;
 				// The cast truncates fractions of a millisecond, so a wait of 0.4 ms becomes 0 and
-				// the item runs now.
-				millisecondsToWait = (int)difference.TotalMilliseconds;
+				// the item runs now. A wait longer than int.MaxValue ms is cut to it, and the time
+				// is looked at again when that wait ends.
+				millisecondsToWait = (int)Math.Min(difference.TotalMilliseconds, int.MaxValue);
 
 				// If it's less than zero then just perform it now (0 wait)
 				if (millisecondsToWait < 0)

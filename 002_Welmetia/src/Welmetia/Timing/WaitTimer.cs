@@ -30,9 +30,14 @@ public class WaitTimer : IDisposable
 	{
 		// The flag is set before the wait, so CancelIfWaiting can see it while the thread is
 		// blocked.
-		this.bIsWaiting = true;
-		this.resetEvent.WaitOne(millisecondsTimeout, false);
-		this.bIsWaiting = false;
+		lock (this.syncObject) { this.bIsWaiting = true; }
+		bool bCancelled = this.resetEvent.WaitOne(millisecondsTimeout, false);
+		lock (this.syncObject)
+		{
+			// A cancel that came after the wait timed out was meant for this wait, not the next one
+			if (bCancelled == false) this.resetEvent.Reset();
+			this.bIsWaiting = false;
+		}
 	}
 
 	/// <summary>
@@ -42,9 +47,14 @@ public class WaitTimer : IDisposable
 	/// <param name="timeout"></param>
 	public void Wait(TimeSpan timeout)
 	{
-		this.bIsWaiting = true;
-		this.resetEvent.WaitOne(timeout, false);
-		this.bIsWaiting = false;
+		lock (this.syncObject) { this.bIsWaiting = true; }
+		bool bCancelled = this.resetEvent.WaitOne(timeout, false);
+		lock (this.syncObject)
+		{
+			// A cancel that came after the wait timed out was meant for this wait, not the next one
+			if (bCancelled == false) this.resetEvent.Reset();
+			this.bIsWaiting = false;
+		}
 	}
 
 	/// <summary>
@@ -65,11 +75,12 @@ public class WaitTimer : IDisposable
 	/// </summary>
 	public void CancelIfWaiting()
 	{
-		// The flag is read without syncObject, so a cancel near the start or end of a wait can be
-		// missed or be kept for the next wait.
-		if (this.bIsWaiting == true)
+		lock (this.syncObject)
 		{
-			this.resetEvent.Set();
+			if (this.bIsWaiting == true)
+			{
+				this.resetEvent.Set();
+			}
 		}
 	}
 
