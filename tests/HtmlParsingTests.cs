@@ -31,6 +31,14 @@ public class HtmlParsingTests
 		Assert.Null(link.Attributes["checked"]);
 		Assert.Equal("a", ((IEndTag)tokens[3]).Name);
 		Assert.Equal(4, tokens.Count);
+
+		tokens = Tokens(new HtmlParser(new StringReader("<a title=\"a>b\" href = \"/faq\">x<br/><img alt=\"open>")));
+		Assert.Equal("a>b", ((IStartTag)tokens[0]).Attributes["title"]);
+		Assert.Equal("/faq", ((IStartTag)tokens[0]).Attributes["href"]);
+		Assert.Equal("x", ((ITextBlock)tokens[1]).LiteralText);
+		Assert.Equal("br", ((IStartTag)tokens[2]).Name);
+		Assert.Equal("open", ((IStartTag)tokens[3]).Attributes["alt"]);
+		Assert.Equal(4, tokens.Count);
 	}
 
 	[Fact]

@@ -61,7 +61,7 @@ namespace Welmetia.HtmlParsing
 			else
 			{   
 				//Check if this is a comment
-                if (_text[_position+1] == '!' && 
+                if (_position + 2 < _text.Length && _text[_position+1] == '!' && 
 					_text[_position+2] =='-')
 				{
 					_currentToken = ReadComment();
@@ -111,16 +111,26 @@ namespace Welmetia.HtmlParsing
 
 	
 		/// <summary>
-		/// Parses from '&lt;' to the next '&gt;'; throws when no '&gt;' is left.
+		/// Parses from '&lt;' to the next '&gt;' outside a quoted attribute value (to the first
+		/// '&gt;' when a quote is never closed); throws when no '&gt;' is left.
 		/// </summary>
 		internal IHtmlTag ReadTag()
 		{
 			int start = _position + 1; //+1 to eat the '<' character
+			char quote = '\0';
 
-			while (_position < _text.Length && _text[_position] != '>')
+			while (_position < _text.Length && (_text[_position] != '>' || quote != '\0'))
 			{
+				if (_text[_position] == quote)
+					quote = '\0';
+				else if (quote == '\0' && (_text[_position] == '"' || _text[_position] == '\'') && _text.Substring(start, _position - start).TrimEnd().EndsWith("="))
+					quote = _text[_position];
 				_position++;	
 			}
+
+			//A quote that is never closed hides nothing: the tag ends at its first '>'
+			if (_position >= _text.Length && quote != '\0' && _text.IndexOf('>', start) != -1)
+				_position = _text.IndexOf('>', start);
 
 			if (_position >= _text.Length)
 			{					
@@ -147,11 +157,11 @@ namespace Welmetia.HtmlParsing
 			
 			int nameEndPos;			
 			//Get the tag name
-			nameEndPos = _text.IndexOf(' ', start, tempEnd);
+			nameEndPos = _text.IndexOfAny(new char[] {' ', '/'}, start, tempEnd);
 			
 			if (nameEndPos == -1)
 			{
-				//Check to see if ' ' delimiter was even found
+				//Check to see if ' ' or '/' delimiter was even found
 				nameEndPos = end;
 			}
 
@@ -196,6 +206,11 @@ namespace Welmetia.HtmlParsing
 						attrNameEnd = end; //Set it to actual end of tag
 
 					string attrName = _text.Substring(attrNameStart, (attrNameEnd - attrNameStart));		
+
+					//Whitespace may stand between the name and its '='
+					int equalsPos = NextNonWhiteSpaceChar(attrNameEnd, end);
+					if (_text[equalsPos] == '=')
+						attrNameEnd = equalsPos;
 					
 					string attrValue = null;
 
@@ -222,6 +237,10 @@ namespace Welmetia.HtmlParsing
 							//a starting '"') 
 							//Position attrValueEnd at that closing character
 							int attrValueEnd = _text.IndexOf(nextChar, attrValueStart, end - attrValueStart);		
+
+							if (attrValueEnd == -1)
+								//No closing quote, the value runs to the end of the tag
+								attrValueEnd = end;
 							
 							//Cut the value out given the above locations ...
 							attrValue = _text.Substring(attrValueStart, (attrValueEnd - attrValueStart));
