@@ -39,7 +39,8 @@ namespace Welmetia.WebBrowser {
         }
         HTMLBody Body {
             get {
-                return (HTMLBody)Document.body;
+                // Null until the browser has created the document and its body.
+                return Document == null ? null : (HTMLBody)Document.body;
             }
         }
 
