@@ -165,6 +165,10 @@ public class TorroRioTests : IDisposable, IClassFixture<FareSiteProcess>
 		string copied = Clipboard.GetText();
 		Assert.Contains("<td>Price</td>", copied);
 		Assert.Contains("<td>" + flights[0].Price + "</td>", copied);
+		string html = new StreamReader((Stream)Clipboard.GetData(DataFormats.Html)).ReadToEnd();
+		int startFragment = int.Parse(html.Substring(html.IndexOf("StartFragment:") + 14, 6));
+		int endFragment = int.Parse(html.Substring(html.IndexOf("EndFragment:") + 12, 6));
+		Assert.Equal(copied, html.Substring(startFragment, endFragment - startFragment));
 	}
 
 	[Fact]
@@ -252,6 +256,10 @@ public class TorroRioTests : IDisposable, IClassFixture<FareSiteProcess>
 		Assert.Equal(-1, flights[1].Price);
 		Assert.Equal(new DateTime(2222, 1, 1), flights[1].DepartureTime);
 		Assert.Equal(-1, flights[1].Duration);
+
+		string row = "<b>8:00 AM</b><b>9:00 AM</b><span>Duration: 01 hr 00 mn</span></tr>";
+		flights = ExpediaDataCollector.GetFlightData("<tr id=\"Flight1\">" + row + "<a class=\"CursorHand\">$TBD</a><tr id=\"Flight2\">" + row, "SEA", "JFK", Day);
+		Assert.Equal(new[] { -1, -1 }, flights.Select(f => f.Price));
 	}
 
 	[Fact]

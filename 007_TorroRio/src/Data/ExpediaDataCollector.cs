@@ -69,8 +69,8 @@ namespace TorroRio.Data
 								id = (string)attributes["id"];
 							}
 							// Each flight row uses the price text most recently seen before it, so
-							// a price link has to come before its row. If none has come, priceStr
-							// is null and ParsePrice throws.
+							// a price link has to come before its row. If none has come, the price
+							// is -1.
 							if(id != null && id.StartsWith("Flight"))
 							{
 								data = new WebFlightData();
@@ -163,11 +163,13 @@ namespace TorroRio.Data
 
 		/// <summary>
 		/// Returns whole dollars, cutting off at the first non-digit: "$1234.56" gives 1234 and
-		/// "$1,234" gives 1. Text without a leading '$' gives -1.
+		/// "$1,234" gives 1. No text, or text without a leading '$' and digits, gives -1.
 		/// </summary>
 		private static int ParsePrice(string priceStr)
 		{
 			int price = -1;
+
+			if(priceStr == null) return price;
 
 			priceStr = priceStr.Trim();
 
@@ -185,7 +187,7 @@ namespace TorroRio.Data
 					}
 				}
 
-				price = int.Parse(priceStr);
+				if(!int.TryParse(priceStr, out price)) price = -1;
 			}
 
 			return price;

@@ -91,8 +91,8 @@ namespace TorroRio.Data
 		static void CopyHtmlFragmentToClipBoard(string htmlFragment)
 		{
 			Encoding encoding = Encoding.UTF8;
-			// Fixed six-digit fields keep the header the same length after formatting, so
-			// headerLen can be measured before the real numbers are filled in.
+			// Fixed six-digit fields keep the header the same length whatever numbers fill it, so
+			// headerLen is measured on the header formatted with zeros.
 			string header =
 				"Version:0.9\r\n" +
 				"StartHTML:{0:000000}\r\n" +
@@ -113,7 +113,7 @@ namespace TorroRio.Data
 
 			// Lengths are measured in UTF-8 bytes rather than characters, so non-ASCII text does
 			// not shift the offsets.
-			int headerLen = encoding.GetByteCount(header);
+			int headerLen = encoding.GetByteCount(string.Format(header, 0, 0, 0, 0));
 			int htmlStartTextLen = encoding.GetByteCount(htmlStartText);
 			int htmlFragmentLen = encoding.GetByteCount(htmlFragment);
 			int htmlEndTextLen = encoding.GetByteCount(htmlEndText);

@@ -173,14 +173,21 @@ namespace TorroRio.UI
             } // GetExpediaTimeCodeForApproximateTime
 
         /// <summary>
-        /// Waits 500 ms and then posts RunScript, so the script runs a little after the page
-        /// reports complete.
+        /// Waits 500 ms on a pool thread and then posts RunScript, so the script runs a little after
+        /// the page reports complete while the window goes on with its messages.
         /// </summary>
         public void ExpediaTest(Object state)
             {
             Thread.Sleep(500);
 
-            this.BeginInvoke(new WaitCallback(RunScript), new Object [] { state } );
+            try
+                {
+                this.BeginInvoke(new WaitCallback(RunScript), new Object [] { state } );
+                }
+            catch (InvalidOperationException)
+                {
+                // The window was closed during the wait, so there is no page left to run the script on.
+                }
             } // ExpediaTest
 
         public void RunScript(Object state)
@@ -199,7 +206,7 @@ namespace TorroRio.UI
             {
             if (this.searchJavascript != null)
                 {
-                this.BeginInvoke(new WaitCallback(ExpediaTest), new Object [] { this.searchJavascript } );
+                ThreadPool.QueueUserWorkItem(new WaitCallback(ExpediaTest), this.searchJavascript);
 
                 // Cleared at once so the results page load that the script leads to falls through
                 // to price reading instead of running the script again.

@@ -193,10 +193,14 @@ namespace TorroRio.UI
 				return;
 			}
 
+			// A name that differs from a listed one only in letter case saves under the listed name,
+			// as its file is the same one where file names ignore case.
+			int listedIndex = this.listBoxTripNames.FindStringExact(tripName);
+			if (listedIndex != ListBox.NoMatches) tripName = (string)this.listBoxTripNames.Items[listedIndex];
 			string tripFilePath = tripListFolder + "\\" + tripName + ".tripInfo";
 			flightInfo.Serialize(tripFilePath);
 			// Saving under an existing name must not add a second list entry.
-			if (!this.listBoxTripNames.Items.Contains(tripName))
+			if (listedIndex == ListBox.NoMatches)
 			{
 				this.listBoxTripNames.Items.Add(tripName);
 			}
