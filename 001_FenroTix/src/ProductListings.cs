@@ -23,7 +23,7 @@ public class ProductListings
 	}
 
 
-	public ProductListing[]		GetProductListings()
+	public static ProductListing[]	GetProductListings()
 	{
 		return (ProductListing[])s_products.ToArray( typeof(ProductListing) );
 	}

@@ -47,11 +47,13 @@ namespace Welmetia
 			// null delegate to invoke.
 			TracingManagerWriteLineCallback callback = WriteLineEvent;
 			if (callback != null){
-				// Listener exceptions are swallowed, and the first listener to throw stops the
-				// remaining listeners from receiving this line.
-				try {
-					callback(category, level, str);
-				} catch {}
+				// Listener exceptions are swallowed one listener at a time, so a listener that
+				// throws does not keep the line from the remaining listeners.
+				foreach (TracingManagerWriteLineCallback listener in callback.GetInvocationList()) {
+					try {
+						listener(category, level, str);
+					} catch {}
+				}
 			}
 		}
 	}
