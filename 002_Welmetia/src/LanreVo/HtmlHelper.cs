@@ -1,5 +1,3 @@
-using LanreVo;
-
 namespace LanreVo;
 
 /// <summary>

@@ -69,7 +69,7 @@ public class PrecisionTimer
 
 				// Ticks divided by ticks per second gives seconds, e.g. 3,000,000 ticks at
 				// 10,000,000 per second is 0.3.
-				return (double)((double)elapsedTime/(double)this.frequency); 
+				return (double)elapsedTime/this.frequency; 
 			}
 			else
 			{
@@ -84,7 +84,7 @@ public class PrecisionTimer
 					elapsedMS = 0;
 				}
 
-				return (double)elapsedMS/(double)1000;
+				return elapsedMS/1000.0;
 			}
 		}
 	}
@@ -110,12 +110,12 @@ public class PrecisionTimer
 
 		if (this.bUseQueryPF == true)
 		{
-			return (double)((double)elapsedTime/(double)this.frequency);
+			return (double)elapsedTime/this.frequency;
 		}
 		else
 		{
 			// The fallback path counts milliseconds, so dividing by 1000 gives seconds.
-			return (double)elapsedTime/(double)1000;
+			return elapsedTime/1000.0;
 		}
 	}
 
