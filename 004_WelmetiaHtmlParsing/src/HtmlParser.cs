@@ -153,11 +153,9 @@ namespace Welmetia.HtmlParsing
 				start++;
 			}
 
-			int tempEnd = end - start;
-			
 			int nameEndPos;			
 			//Get the tag name
-			nameEndPos = _text.IndexOfAny(new char[] {' ', '/'}, start, tempEnd);
+			nameEndPos = _text.IndexOfAny(new char[] {' ', '/'}, start, end - start);
 			
 			if (nameEndPos == -1)
 			{
