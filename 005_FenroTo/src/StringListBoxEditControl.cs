@@ -151,8 +151,8 @@ public class StringListBoxEditControl : System.Windows.Forms.UserControl {
 	/// 
 	public string[] GetValues() {
 		ArrayList alReturn = new ArrayList();
-		foreach( string valta in listBoxValues.Items ) {
-			alReturn.Add(valta);
+		foreach( string value in listBoxValues.Items ) {
+			alReturn.Add(value);
 		}
 		return (string[]) alReturn.ToArray(typeof(string));
 	}
