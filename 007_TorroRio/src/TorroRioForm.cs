@@ -540,7 +540,7 @@ namespace TorroRio
 				"Welmetia, L.L.C.",
 				AppSettings.ApplicationName,
 				AppSettings.Version,
-				"2005",
+				AppSettings.CopyrightYear,
 				System.DateTime.UtcNow.Year.ToString(),
 				AppSettings.FenroTixManager.SerialNumber,
 				AppSettings.IsTrialVersion );
@@ -607,9 +607,9 @@ namespace TorroRio
 			}
 			if( this.searchResultsFormatControl1.UseGrid )
 			{
-				FareBrowserForm flareBrowserForm = new FareBrowserForm();
-				flareBrowserForm.Show();
-				flareBrowserForm.BrowseMultipleExpediaFares( fareSearchParametersArray );
+				FareBrowserForm fareBrowserForm = new FareBrowserForm();
+				fareBrowserForm.Show();
+				fareBrowserForm.BrowseMultipleExpediaFares( fareSearchParametersArray );
 			} else {
 
 				// Only the one-window-per-trip mode asks first, and only above 6 combinations. The
@@ -628,11 +628,11 @@ namespace TorroRio
 				}
 
 				// Each combination gets its own window, shown before its search starts.
-				foreach( TorroRio.Data.FareSearchParameters fareSearchParameters1 in fareSearchParametersArray )
+				foreach( TorroRio.Data.FareSearchParameters fareSearchParameters in fareSearchParametersArray )
 				{
-					FareBrowserForm flareBrowserForm = new FareBrowserForm();
-					flareBrowserForm.Show();
-					flareBrowserForm.BrowseExpediaFare( fareSearchParameters1 );
+					FareBrowserForm fareBrowserForm = new FareBrowserForm();
+					fareBrowserForm.Show();
+					fareBrowserForm.BrowseExpediaFare( fareSearchParameters );
 				}
 			}
 		}

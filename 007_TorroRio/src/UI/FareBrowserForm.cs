@@ -127,7 +127,7 @@ namespace TorroRio.UI
 
             // The day is zero-padded here (M/dd/yyyy) but not in the title (M/d/yyyy). The "/" in
             // both formats is the current culture's date separator.
-            String commandHeader = "function SetAirFareSeachValues() \r\n"
+            String commandHeader = "function SetAirFareSearchValues() \r\n"
                                  + "{ \r\n"
                                  + "   document.Wiz.fcy.value = \"" + EscapeJavascriptString(departureAirport)      + "\";\r\n"
                                  + "   document.Wiz.fdt.value = \"" + departureDay.ToString("M/dd/yyyy")            + "\";\r\n"
@@ -148,7 +148,7 @@ namespace TorroRio.UI
                                  +      "window.setTimeout('tryToSearchForAirFare()', 1000); \r\n"
                                  +      "return; \r\n"
                                  +   "} \r\n"
-                                 + "   SetAirFareSeachValues(); \r\n"
+                                 + "   SetAirFareSearchValues(); \r\n"
                                  + "} \r\n";
 
             this.searchJavascript = torroRioScriptDefines + commandHeader + commandFooter
@@ -176,7 +176,7 @@ namespace TorroRio.UI
         /// Waits 500 ms on a pool thread and then posts RunScript, so the script runs a little after
         /// the page reports complete while the window goes on with its messages.
         /// </summary>
-        public void ExpediaTest(Object state)
+        public void RunScriptAfterDelay(Object state)
             {
             Thread.Sleep(500);
 
@@ -188,7 +188,7 @@ namespace TorroRio.UI
                 {
                 // The window was closed during the wait, so there is no page left to run the script on.
                 }
-            } // ExpediaTest
+            } // RunScriptAfterDelay
 
         public void RunScript(Object state)
             {
@@ -206,7 +206,7 @@ namespace TorroRio.UI
             {
             if (this.searchJavascript != null)
                 {
-                ThreadPool.QueueUserWorkItem(new WaitCallback(ExpediaTest), this.searchJavascript);
+                ThreadPool.QueueUserWorkItem(new WaitCallback(RunScriptAfterDelay), this.searchJavascript);
 
                 // Cleared at once so the results page load that the script leads to falls through
                 // to price reading instead of running the script again.
